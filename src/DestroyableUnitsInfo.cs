@@ -112,8 +112,8 @@ public class DestroyableUnitsInfo
 
     /// <summary>
     /// Returns the shared tmpList, which the next call clears. Use it before querying again and
-    /// never keep it. The target itself is excluded. The Nexus test uses centre distance without
-    /// any radius.
+    /// never keep it. The target itself is excluded, even when it is the Nexus. The Nexus test uses
+    /// centre distance without any radius.
     /// </summary>
     public List<DestroyableUnit> getSplashDamageUnits(DestroyableUnit targetUnit,float gap)
     {
@@ -126,7 +126,7 @@ public class DestroyableUnitsInfo
                 tmpList.Add(DestroyableUnitList[i]);
             }
         }
-        if (Vector3.Distance(targetUnit.myTrf.localPosition, Nexus.myTrf.localPosition) <= gap)
+        if (targetUnit != Nexus && Vector3.Distance(targetUnit.myTrf.localPosition, Nexus.myTrf.localPosition) <= gap)
         {
             tmpList.Add(Nexus);
         }

@@ -180,6 +180,7 @@ public class GameManager : Singleton<GameManager>
 
     public void GoMainScene()
     {
+        StartCoroutine(DestroyAll());
         SceneManager.LoadScene("MainTitle");
     }
 
@@ -215,6 +216,8 @@ public class GameManager : Singleton<GameManager>
             GameControllUIPanel.GetInstance.GenCardUnlock();
             SceneManager.LoadScene("stage" + FormatString);
         }
+        SetInGameInfos();
+        StartRateErase();
         GameControllUIPanel.GetInstance.CutttonOff(null);
         yield break;
     }
@@ -231,6 +234,8 @@ public class GameManager : Singleton<GameManager>
         GameManager.GetInstance.isTutorialScene = false;
         GameControllUIPanel.GetInstance.GenCardUnlock();
         SceneManager.LoadScene(SceneName);
+        SetInGameInfos();
+        StartRateErase();
         FiledObjectManager.GetInstance.PlayerNexusSet();
     }
 
@@ -316,10 +321,12 @@ public class GameManager : Singleton<GameManager>
 
     public void Replay()
     {
+        StartCoroutine(DestroyAll());
         StartCoroutine(RePlayC());
     }
     public void GoNextStage()
     {
+        StartCoroutine(DestroyAll());
         StartCoroutine(GoNextStageC());
     }
 

@@ -51,3 +51,13 @@ public class SizePower
     public SizeEnum size;
     public float multiplePower;
 }
+
+public enum SizeEnum
+{
+}
+
+[Serializable]
+public class PowerInformations
+{
+    public NexusStatus NexusHpBalance;
+}

@@ -48,3 +48,13 @@ public struct BoolSaver
         ObscuredPrefs.SetBool(SaveName, v);
     }
 }
+
+public class ValueManager : Singleton<ValueManager>
+{
+    public IntSaver lastClearStageNumberSaver;
+
+    public void LastClearStageNumberPlus()
+    {
+        lastClearStageNumberSaver.PlusValue(1);
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Detector : MonoBehaviour
+{
+    public float SeekArea;
+    public Transform myTrf;
+}

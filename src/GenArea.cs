@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class GenArea : MonoBehaviour
+{
+    public int NowGenArea;
+
+    public void Init()
+    {
+        NowGenArea = 0;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class HPBar : MonoBehaviour
+{
+    public void SetHpBarDisable()
+    {
+        gameObject.SetActive(false);
+    }
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class InGameInfos
+{
+    public float nowTimeValue;
+    public float TotalTimeValue;
+}
