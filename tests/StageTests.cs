@@ -167,9 +167,11 @@ public class StageTests : SceneTest
         game.LastTutorialNumber = 2;
         game.TutorialOn();
         game.StageSceneLoad(2);
+        Enemy("Enemy unit", 20, 100);
         game.GoNextStage();
         StandInEngine.Run(1);
         Assert.Equal("stage001", StandInEngine.LoadedScene);
+        Assert.Empty(field.EnemyDestroyableUnitsInfo.DestroyableUnitList);
         Assert.False(game.stageEndPanel.isTutorialStage);
 
         game.GoNextStage();
