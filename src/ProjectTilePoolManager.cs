@@ -10,19 +10,19 @@ public class ProjectTilePoolManager : MonoBehaviour
     /// </summary>
     public Projecttile PopObject()
     {
-        Projecttile newVirus;
+        Projecttile newProjecttile;
         if (poolList.Count == 0)
         {
-            GameObject tmpGen = Instantiate(ObstacleObject.gameObject) as GameObject;
-            newVirus = tmpGen.GetComponent<Projecttile>();
-            newVirus.transform.SetParent(transform);
+            GameObject tmpGen = Instantiate(ObstacleObject.gameObject);
+            newProjecttile = tmpGen.GetComponent<Projecttile>();
+            newProjecttile.transform.SetParent(transform);
         }
         else
         {
-            newVirus = poolList[0];
+            newProjecttile = poolList[0];
             poolList.RemoveAt(0);
         }
-        return newVirus;
+        return newProjecttile;
     }
 
     /// <summary>
