@@ -135,8 +135,6 @@ public class FiledObjectManager : Singleton<FiledObjectManager>
     /// </summary>
     public int levelToPrice(int level)
     {
-        float maxPrice = nexusOriginPrice;
-        int toRate = (int)(maxPrice + (maxPrice * (level - 1) * PriceRate));
-        return toRate;
+        return (int)(nexusOriginPrice + (nexusOriginPrice * (level - 1) * PriceRate));
     }
 }
