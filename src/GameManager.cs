@@ -184,9 +184,9 @@ public class GameManager : Singleton<GameManager>
         SceneManager.LoadScene("MainTitle");
     }
 
-    public void StageSceneLoad(int SceneName)
+    public void StageSceneLoad(int SceneNumber)
     {
-        StartCoroutine(GameStartSceneario(SceneName));
+        StartCoroutine(GameStartSceneario(SceneNumber));
     }
 
     public delegate void tmpdel();
@@ -259,8 +259,8 @@ public class GameManager : Singleton<GameManager>
     {
         float NowTime = inGameInfos.nowTimeValue;
         float TotalTime = inGameInfos.TotalTimeValue;
-        float plusOne = NowTime / TotalTime;
-        float floatValue = RateStars * plusOne;
+        float timeRatio = NowTime / TotalTime;
+        float floatValue = RateStars * timeRatio;
         int IntValue = Mathf.FloorToInt(floatValue);
         if (IntValue < RateStars)
         {
