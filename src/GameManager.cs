@@ -130,7 +130,7 @@ public class GameManager : Singleton<GameManager>
         FiledObjectManager.GetInstance.enemyNexusHpBar.SetHpBarDisable();
         FiledObjectManager.GetInstance.playerNexusHpBar.SetHpBarDisable();
         gameState = GameState.NotGaming;
-        if (isWin == true)
+        if (isWin)
         {
             FiledObjectManager.GetInstance.DestroyAllPlayer();
         }
@@ -169,7 +169,7 @@ public class GameManager : Singleton<GameManager>
     {
         // Progress only advances when the cleared stage is exactly one past the saved last clear.
         // Replaying older stages and tutorials never move it.
-        if (!GameManager.GetInstance.stageEndPanel.isTutorialStage &&
+        if (!stageEndPanel.isTutorialStage &&
             ValueManager.GetInstance.lastClearStageNumberSaver.GetValue() + 1 == NowStageNumber)
         {
             ValueManager.GetInstance.LastClearStageNumberPlus();
@@ -231,7 +231,7 @@ public class GameManager : Singleton<GameManager>
         OnGamingMode();
         GameControllUIPanel.GetInstance.OnControllerPanel();
         GameControllUIPanel.GetInstance.UnitCardSlotSetCoolTimeZero();
-        GameManager.GetInstance.isTutorialScene = false;
+        isTutorialScene = false;
         GameControllUIPanel.GetInstance.GenCardUnlock();
         SceneManager.LoadScene(SceneName);
         SetInGameInfos();
@@ -289,7 +289,7 @@ public class GameManager : Singleton<GameManager>
             {
                 GameControllUIPanel.GetInstance.SettingPanelOnOff();
             }
-            if (GameManager.GetInstance.isTutorialScene)
+            if (isTutorialScene)
             {
                 yield return null;
             }
