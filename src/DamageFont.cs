@@ -10,13 +10,13 @@ public class DamageFont : MonoBehaviour
     public GameObject myObj;
     public Text myText;
     
-    public void ActiveObject(Transform TargetPosition, float DamageValue)
+    public void ActiveObject(Transform TargetTransform, float DamageValue)
     {
-        var screenPos = Camera.main.WorldToViewportPoint(TargetPosition.position);
+        var viewportPos = Camera.main.WorldToViewportPoint(TargetTransform.position);
         // Viewport 0..1 is scaled by the canvas size. This only lines up if the text's anchors sit
         // at the canvas's bottom-left.
-        Vector2 ViewPos = new Vector2(screenPos.x * myCanvas.sizeDelta.x, screenPos.y * myCanvas.sizeDelta.y);
-        myTrf.anchoredPosition = ViewPos;
+        Vector2 anchoredPos = new Vector2(viewportPos.x * myCanvas.sizeDelta.x, viewportPos.y * myCanvas.sizeDelta.y);
+        myTrf.anchoredPosition = anchoredPos;
         myObj.SetActive(true);
         myText.text = ((int)DamageValue).ToString();
         // Reset because a pooled instance was last faded to alpha 0.
