@@ -48,7 +48,7 @@ public class GameManager : Singleton<GameManager>
 
     public float waitTime;
 
-    public tmpdel callDelegates;
+    public PushAllCallback callDelegates;
 
     /// <summary>
     /// Records the raw button number in RealStageValue and returns the scene number to load.
@@ -189,7 +189,7 @@ public class GameManager : Singleton<GameManager>
         StartCoroutine(GameStartSceneario(SceneNumber));
     }
 
-    public delegate void tmpdel();
+    public delegate void PushAllCallback();
 
     /// <summary>
     /// Order matters: SetPlusLevelValue reads the raw number before GetStageNumber wraps it.
