@@ -43,17 +43,17 @@ public class DestroyableUnit : MonoBehaviour
     }
 
     /// <summary>
-    /// Leaves its side's list, which DestroyableUnitsInfo.DestroyAll relies on.
+    /// Plays the death sound, then leaves the field as instantPush does.
     /// </summary>
     public virtual void BeforeDestroy()
     {
-        MyUnitsInfo.RemoveDestroyableUnit(this);
         SoundManager.GetInstance.unitDieSound.Play();
-        myObj.SetActive(false);
+        instantPush();
     }
 
     /// <summary>
-    /// Like BeforeDestroy, without the sound. DestroyableUnitsInfo.PushAll relies on it.
+    /// Leaves its side's list and the field, which DestroyableUnitsInfo.DestroyAll and PushAll
+    /// rely on.
     /// </summary>
     public void instantPush()
     {
